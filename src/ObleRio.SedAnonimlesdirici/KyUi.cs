@@ -72,10 +72,10 @@ namespace ObleRio
             KeyDown += (s, e) => { if (e.KeyCode == Keys.F1) { ShowAbout(); e.Handled = true; } };
 
             // Yoxlama üçün ekran şəkli (.exe-də --kyshot=yol, --kyabout)
-            string shot = Array.Find(Environment.GetCommandLineArgs(), a2 => a2.StartsWith("--kyshot="));
+            string shot = Array.Find(Environment.GetCommandLineArgs(), a => a.StartsWith("--kyshot="));
             if (shot != null)
             {
-                bool about = Array.Exists(Environment.GetCommandLineArgs(), a2 => a2 == "--kyabout");
+                bool about = Array.Exists(Environment.GetCommandLineArgs(), a => a == "--kyabout");
                 Shown += async (s, e) =>
                 {
                     await System.Threading.Tasks.Task.Delay(1500);
@@ -91,13 +91,13 @@ namespace ObleRio
                     }
                     target.TopMost = true; target.Activate(); target.Refresh();
                     await System.Threading.Tasks.Task.Delay(600);
-                    Rectangle bnds = target.Bounds;
-                    RECT rr;
-                    if (DwmGetWindowAttribute(target.Handle, 9, out rr, System.Runtime.InteropServices.Marshal.SizeOf(typeof(RECT))) == 0)
-                        bnds = Rectangle.FromLTRB(rr.L, rr.T, rr.R, rr.B);
-                    using (var bmp = new Bitmap(bnds.Width, bnds.Height))
+                    Rectangle bounds = target.Bounds;
+                    RECT rect;
+                    if (DwmGetWindowAttribute(target.Handle, 9, out rect, System.Runtime.InteropServices.Marshal.SizeOf(typeof(RECT))) == 0)
+                        bounds = Rectangle.FromLTRB(rect.L, rect.T, rect.R, rect.B);
+                    using (var bmp = new Bitmap(bounds.Width, bounds.Height))
                     {
-                        using (var gx = Graphics.FromImage(bmp)) gx.CopyFromScreen(bnds.Location, Point.Empty, bnds.Size);
+                        using (var gx = Graphics.FromImage(bmp)) gx.CopyFromScreen(bounds.Location, Point.Empty, bounds.Size);
                         bmp.Save(shot.Substring(9), System.Drawing.Imaging.ImageFormat.Png);
                     }
                     Application.Exit();
